@@ -53,27 +53,19 @@ namespace Microsoft.IW
             if (!string.IsNullOrEmpty(newMaster) && !string.IsNullOrEmpty(oldMaster))
             {
                 SPWeb oSite = (SPWeb)properties.Feature.Parent;
-                try
+                // Only personal sites built from the SPSPERS template are changed; every other
+                // site is left as it is.
+                if (oSite.WebTemplate == "SPSPERS")
                 {
-                    // Only personal sites built from the SPSPERS template are changed; every other
-                    // site is left as it is.
-                    if (oSite.WebTemplate == "SPSPERS")
+                    if (oSite.MasterUrl.Contains(oldMaster))
                     {
-                        if (oSite.MasterUrl.Contains(oldMaster))
-                        {
-                            // Replace swaps every occurrence of oldMaster in the URL, not just the
-                            // file name. If the URL does not contain it, nothing is written or
-                            // logged.
-                            oSite.MasterUrl = oSite.MasterUrl.Replace(oldMaster, newMaster);
-                            oSite.Update();
-                            UpdateLog("MasterUrl property updated for web " + oSite.Title + " and set to " + newMaster, EventLogEntryType.Information);
-                        }
+                        // Replace swaps every occurrence of oldMaster in the URL, not just the
+                        // file name. If the URL does not contain it, nothing is written or
+                        // logged.
+                        oSite.MasterUrl = oSite.MasterUrl.Replace(oldMaster, newMaster);
+                        oSite.Update();
+                        UpdateLog("MasterUrl property updated for web " + oSite.Title + " and set to " + newMaster, EventLogEntryType.Information);
                     }
-                }
-                finally
-                {
-                    if (oSite != null)
-                        oSite.Dispose();
                 }
             }
         }

@@ -1,5 +1,6 @@
 // Stand-in for SharePoint, which can't run here: only what src/MySiteCreate.cs calls. An SPWeb is
-// a file of Name=Value lines in place of the content database; Update() writes it back.
+// a file of Name=Value lines in place of the content database; Update() writes it back, Dispose()
+// releases it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -48,7 +49,7 @@ namespace Microsoft.SharePoint
 
         public void Update() => File.WriteAllLines(path, fields.Select(field => field.Key + "=" + field.Value));
 
-        public void Dispose() { }
+        public void Dispose() => fields.Clear();
     }
 }
 

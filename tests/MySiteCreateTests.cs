@@ -27,7 +27,9 @@ public class MySiteCreateTests
             new MySiteCreate().FeatureActivated(properties);
         else
             new MySiteCreate().FeatureDeactivating(properties);
-        return new SPWeb(file).MasterUrl;
+        string saved = new SPWeb(file).MasterUrl;
+        Assert.Equal(saved, ((SPWeb)feature.Parent).MasterUrl);
+        return saved;
     }
 
     private string Log() => string.Concat(Directory.GetFiles(Path.Combine(dir, "Application"), "*.log").Select(File.ReadAllText));
